@@ -15,8 +15,8 @@ using System.Drawing;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.IO;
-using static HmdJsonDeviceClassReWrite;
-using static CheckDeviceInfo;
+using static HMD_VS1W_SettingApp.HmdJsonDeviceClassReWrite;
+using static HMD_VS1W_SettingApp.CheckDeviceInfo;
 
 namespace HMD_VS1W_SettingApp
 {
@@ -174,7 +174,7 @@ namespace HMD_VS1W_SettingApp
             serialManager.EnableDebug = true;
             serialManager.Start();
             
-            // Polls the manager's state on the UI thread until it reaches Ready. CommandError or
+            // Polls the manager's state on the UI thread until it reaches Connected. CommandError or
             // DeviceNotFound shows a message and ends the process with exit code 1.
             do
             {
@@ -191,7 +191,7 @@ namespace HMD_VS1W_SettingApp
                     MessageBox.Show(NO_CONNECT__MSG, ERROR, MessageBoxButtons.OK, MessageBoxIcon.Stop);
                     Environment.Exit(1);
                 }
-            } while (serialManager.State != SerialManagerState.Ready);
+            } while (serialManager.State != SerialManagerState.Connected);
 
             Globals.FrameRate = serialManager.FrameRate;
             Globals.DirectMode = serialManager.DirectMode;

@@ -1,9 +1,21 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 
 namespace HMD_VS1W_SettingApp
 {
+    internal static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new MainForm());
+        }
+    }
+
     internal static class LighthouseConsoleApi
     {
         public static string DeviceInfo(string lighthouseConsole)
