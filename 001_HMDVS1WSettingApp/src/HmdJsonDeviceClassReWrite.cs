@@ -247,7 +247,7 @@ namespace HMD_VS1W_SettingApp
                         System.IO.File.Delete(writeName);
                         ErrorExit(ErrorCode.CouldNotWriteData);
                     }
-                    else if (false == await CheckWrittenJsonResult(outReadJson.jsonOut).ConfigureAwait(false))
+                    else if (false == await CheckWrittenJsonResult(outReadJson.cmdOut).ConfigureAwait(false))
                     {
                         System.IO.File.Delete(writeName);
                         ErrorExit(ErrorCode.WriteDataIsIncorrect);
@@ -358,7 +358,7 @@ namespace HMD_VS1W_SettingApp
                         System.IO.File.Delete(writeName);
                         ErrorExit(ErrorCode.CouldNotWriteData);
                     }
-                    else if (false == await CheckWrittenJsonResult(outReadJson.jsonOut).ConfigureAwait(false))
+                    else if (false == await CheckWrittenJsonResult(outReadJson.cmdOut).ConfigureAwait(false))
                     {
                         System.IO.File.Delete(writeName);
                         ErrorExit(ErrorCode.WriteDataIsIncorrect);
