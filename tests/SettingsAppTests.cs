@@ -52,7 +52,12 @@ namespace Tests
 
         public void Dispose()
         {
-            Stands.Dispose();
+            // The program's serial reads stop first, so no read meets the closed terminal.
+            Private.Get<System.Threading.Timer>(Serial, "timer").Dispose();
+            lock (Private.Get<SerialCommand>(Serial, "serialCommand"))
+            {
+                Stands.Dispose();
+            }
         }
     }
 

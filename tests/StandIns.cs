@@ -93,10 +93,15 @@ namespace Tests
 
         public static object Call(object target, string name, params object?[] args)
         {
-            return Call(target.GetType(), target, name, args);
+            return Invoke(target.GetType(), target, name, args);
         }
 
-        public static object Call(Type type, object? target, string name, params object?[] args)
+        public static object CallStatic(Type type, string name, params object?[] args)
+        {
+            return Invoke(type, null, name, args);
+        }
+
+        private static object Invoke(Type type, object? target, string name, object?[] args)
         {
             try
             {
