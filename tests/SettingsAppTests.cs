@@ -85,7 +85,7 @@ namespace Tests
             Assert.Equal(new[] { "Standard", "Dark", "Indoor", "Bright", "Max" }, app.Ui(() => Presets.Items.Cast<string>().ToArray()));
             Assert.True(app.Ui(() => app.Control<RadioButton>("rb_HMD").Checked && app.Control<RadioButton>("rb_60hz").Checked
                 && app.Control<RadioButton>("rb_dm_off").Checked));
-            Assert.Equal(1, stands.HeadsetValue("\"cnt\": (\\d+)"));
+            Assert.Equal((1, "VS1W0012"), (Globals.LaunchCount, Globals.SerialNumber));
         }
 
         [Fact]

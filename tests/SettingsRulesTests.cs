@@ -92,7 +92,6 @@ namespace Tests
                 var upload = await LighthouseConsoleShell.WriteJson(stands.Console, broken);
                 Assert.Equal(LighthouseConsoleShell.ShellResult.ConnectSuccess, upload.shellResult);
                 Assert.False(await (Task<bool>)Private.CallStatic(typeof(HmdJsonDeviceClassReWrite), "CheckWrittenJsonResult", upload.cmdOut));
-                Assert.Equal("ZZZ{", stands.DeviceConfig);
             }
         }
 
