@@ -225,7 +225,7 @@ namespace Tests
         public void A11_ABrokenConfigIsRestoredFromTheBackup()
         {
             string good = stands.DeviceConfig;
-            stands.DeviceConfig = good.Replace("\"manufacturer\"", "manufacturer");
+            stands.DeviceConfig = "{";
             app.Ui(() => Private.Call(app.Form, "Discard_Status_System"));
             Assert.Equal(good, stands.DeviceConfig);
             Assert.True(app.Ui(() => app.Control<RadioButton>("rb_HMD").Checked));
