@@ -42,8 +42,9 @@ class Headset:
 
     def save(self):
         self.state["tm"] = self.lighting_seconds()
-        with open(self.state_file, "w") as f:
+        with open(self.state_file + ".tmp", "w") as f:  # replaced whole, so no reader sees it half written
             json.dump(self.state, f, indent=1)
+        os.replace(self.state_file + ".tmp", self.state_file)
 
     def answer(self, command):
         """Returns the value line of a read, "" for a write, None for an unknown command."""
