@@ -110,6 +110,19 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public async Task ARebootWhoseDeviceNeverReconnectsEndsAsFailed()
+        {
+            using (var stands = new StandIns())
+            {
+                var reboot = LighthouseConsoleShell.DeviceReboot(stands.Console);
+                await Task.Delay(2500);
+                File.WriteAllText(Path.Combine(stands.ConsoleDir, "disconnected"), "");
+                Assert.Same(reboot, await Task.WhenAny(reboot, Task.Delay(TimeSpan.FromSeconds(120))));
+                Assert.Equal(LighthouseConsoleShell.ShellResult.ConnectFailed, (await reboot).shellResult);
+            }
+        }
+
         [Theory]
         [InlineData("\r\nlh> ", true, "lh>")]
         [InlineData("lh>x", false, "lh>x")]

@@ -48,6 +48,7 @@ namespace HMD_VS1W_SettingApp
 
         private static readonly int rebootFirstWaitTime = 5000;
         private static readonly int rebootWaitTime = 1000;
+        private static readonly int rebootRetryMax = 30;
 
         private static readonly int processCancelMin = 1;
 
@@ -107,7 +108,7 @@ namespace HMD_VS1W_SettingApp
             {
                 await Task.Delay(rebootFirstWaitTime).ConfigureAwait(false);
                 var rebootState = ShellResult.ConnectFailed;
-                while (true)
+                for (int retry = 0; retry < rebootRetryMax; retry++)
                 {
                     var deviceInfo = await ExeShell(lighthouseConsole, GetCommand(Command.None), true).ConfigureAwait(false);
                     rebootState = deviceInfo.shellResult;
