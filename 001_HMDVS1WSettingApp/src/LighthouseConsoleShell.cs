@@ -87,6 +87,10 @@ namespace HMD_VS1W_SettingApp
                     File.Delete(jsonTemp);
                 }
             }
+            else
+            {
+                File.Delete(jsonTemp);
+            }
             shellOut.jsonOut = jsonData;
             return shellOut;
         }
