@@ -22,7 +22,7 @@ namespace HMD_VS1W_SettingApp
         }
         public string GetManufacturerName()
         {
-            return manufacturerDic[manufacturerType];
+            return manufacturerType == Manufacturer.OTHER_VENDOR ? manufacturerName : manufacturerDic[manufacturerType];
         }
         private Model modelType;
         public Model GetModelType()
@@ -31,7 +31,7 @@ namespace HMD_VS1W_SettingApp
         }
         public string GetModelName()
         {
-            return modelDic[modelType];
+            return modelType == Model.OTHER_MODEL ? modelName : modelDic[modelType];
         }
 
 
@@ -102,7 +102,7 @@ namespace HMD_VS1W_SettingApp
                     else
                     {
                         manufacturerType = Manufacturer.OTHER_VENDOR;
-                        manufacturerDic[Manufacturer.OTHER_VENDOR] = manufacturerStr;
+                        manufacturerName = manufacturerStr;
                     }
                 }
                 if (!String.IsNullOrEmpty(modelStr))
@@ -118,7 +118,7 @@ namespace HMD_VS1W_SettingApp
                     else
                     {
                         modelType = Model.OTHER_MODEL;
-                        modelDic[Model.OTHER_MODEL] = modelStr;
+                        modelName = modelStr;
                     }
                 }
                 isRet = true;
