@@ -68,6 +68,7 @@ namespace HMD_VS1W_SettingApp
 
                 using (var p = Process.Start(processStartInfo))
                 {
+                    p.StandardOutput.ReadToEnd();
                     p.WaitForExit();
                 }
 
