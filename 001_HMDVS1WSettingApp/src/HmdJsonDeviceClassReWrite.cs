@@ -172,6 +172,7 @@ namespace HMD_VS1W_SettingApp
                         catch (Exception e)
                         {
                             Console.WriteLine(e.Message + "\r\n" + e.StackTrace);
+                            ErrorExit(ErrorCode.ReadDataIsIncorrect);
                         }
 
                     }
