@@ -106,7 +106,7 @@ namespace HMD_VS1W_SettingApp
         private void MainForm_Load(object sender, EventArgs e)
         {
             Get_json_status();
-            System.Threading.Tasks.Task.Delay(5000);
+            System.Threading.Tasks.Task.Delay(5000).Wait();
 
             Get_HMD_status();
             Set_HMD_restore_status();
