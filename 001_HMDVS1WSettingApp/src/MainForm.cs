@@ -565,62 +565,67 @@ namespace HMD_VS1W_SettingApp
                     control.Enabled = false;
                 }
 
-                // 値変更
-                FrameRate FrameRate0 = (rb_60hz.Checked) ? FrameRate._60Hz : FrameRate._72Hz;
-                bool DirectMode0 = (rb_dm_on.Checked) ? true : false;
-
-                // The two settings are sent at the same time and both must finish before the
-                // device class is handled.
-                Task task1 = serialManager.SetFrameRateAsync(FrameRate0);
-                Task task2 = serialManager.SetDirectModeAsync(DirectMode0);
-                Task.WaitAll(task1, task2);
-
-                // statusフラグをセット。変更がなければ、空振ります。
-                string System0String = (rb_HMD.Checked) ? "HMD" : "controller";
-
-                // Systemを切替えなければ、StreamVRの再通知処理の必要はありません。
-                if (Globals.System != System0String)
+                try
                 {
-                    // Lighthouseコンソールが見つからないとエラー終了
-                    if (!File.Exists(lighthouseConsole))
+                    // 値変更
+                    FrameRate FrameRate0 = (rb_60hz.Checked) ? FrameRate._60Hz : FrameRate._72Hz;
+                    bool DirectMode0 = (rb_dm_on.Checked) ? true : false;
+
+                    // The two settings are sent at the same time and both must finish before the
+                    // device class is handled.
+                    Task task1 = serialManager.SetFrameRateAsync(FrameRate0);
+                    Task task2 = serialManager.SetDirectModeAsync(DirectMode0);
+                    Task.WaitAll(task1, task2);
+
+                    // statusフラグをセット。変更がなければ、空振ります。
+                    string System0String = (rb_HMD.Checked) ? "HMD" : "controller";
+
+                    // Systemを切替えなければ、StreamVRの再通知処理の必要はありません。
+                    if (Globals.System != System0String)
                     {
-                        ErrorExit(ErrorCode.StreamVrWasNotFound);
+                        // Lighthouseコンソールが見つからないとエラー終了
+                        if (!File.Exists(lighthouseConsole))
+                        {
+                            ErrorExit(ErrorCode.StreamVrWasNotFound);
+                        }
+
+                        // systemを変更する
+                        bool restartSteamVr = false;
+                        // restartSteamVr is false, so the reboot below always follows a device class
+                        // change.
+                        var changeSystemTask = ChangeDataDeviceClass(lighthouseConsole, restartSteamVr);
+                        changeSystemTask.Wait(); //Taskが完了するまで待つ
+                        DeviceClass deviceClassOut = changeSystemTask.Result.deviceClassOut;
+                        // The class reported after the change, not the radio button, decides the new
+                        // system value.
+                        Globals.System = (deviceClassOut == DeviceClass.CONTROLLER) ? "controller" : "HMD";
+
+                        // デバイスを再起動して変更を通知する。
+                        if (!restartSteamVr)
+                        {
+                            DeviceReboot(lighthouseConsole).Wait();
+                        }
                     }
 
-                    // systemを変更する
-                    bool restartSteamVr = false;
-                    // restartSteamVr is false, so the reboot below always follows a device class
-                    // change.
-                    var changeSystemTask = ChangeDataDeviceClass(lighthouseConsole, restartSteamVr);
-                    changeSystemTask.Wait(); //Taskが完了するまで待つ
-                    DeviceClass deviceClassOut = changeSystemTask.Result.deviceClassOut;
-                    // The class reported after the change, not the radio button, decides the new
-                    // system value.
-                    Globals.System = (deviceClassOut == DeviceClass.CONTROLLER) ? "controller" : "HMD";
+                    //画面戻し用更新（初期条件保証用）
+                    Restores.r_System = Globals.System;
+                    // Frame rate and direct mode are read back from the device, so the snapshot holds
+                    // what the device accepted.
+                    Globals.FrameRate = serialManager.FrameRate;
+                    Globals.DirectMode = serialManager.DirectMode;
+                    Restores.r_FrameRate = Globals.FrameRate;
+                    Restores.r_DirectMode = Globals.DirectMode;
 
-                    // デバイスを再起動して変更を通知する。
-                    if (!restartSteamVr)
-                    {
-                        DeviceReboot(lighthouseConsole).Wait();
-                    }
+                    // ダイアログ表示
+                    _ = MessageBox.Show(SAVE_COMP_MSG, COMPLETE, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
-
-                //画面戻し用更新（初期条件保証用）
-                Restores.r_System = Globals.System;
-                // Frame rate and direct mode are read back from the device, so the snapshot holds
-                // what the device accepted.
-                Globals.FrameRate = serialManager.FrameRate;
-                Globals.DirectMode = serialManager.DirectMode;
-                Restores.r_FrameRate = Globals.FrameRate;
-                Restores.r_DirectMode = Globals.DirectMode;
-
-                // ダイアログ表示
-                _ = MessageBox.Show(SAVE_COMP_MSG, COMPLETE, MessageBoxButtons.OK, MessageBoxIcon.Information);
-
-                // 画面上のコントロールのロックを解除
-                foreach (Control control in Controls)
+                finally
                 {
-                    control.Enabled = true;
+                    // 画面上のコントロールのロックを解除
+                    foreach (Control control in Controls)
+                    {
+                        control.Enabled = true;
+                    }
                 }
             }
         }
