@@ -23,19 +23,20 @@ namespace IPD_Adjust
             Application.SetCompatibleTextRenderingDefault(false);
 
             double next_time;
+            var clock = System.Diagnostics.Stopwatch.StartNew();
 
             MainForm mainForm = new MainForm();
 
             mainForm.Show();
             // next_time advances by a fixed step rather than from the current time, so after a
             // late tick the updates run back to back until they catch up.
-            next_time = Environment.TickCount;
+            next_time = clock.ElapsedMilliseconds;
             next_time += waitTime;
             mainForm.IPDInfoinit();
 
             while (mainForm.Created)
             {
-                if (Environment.TickCount >= next_time)
+                if (clock.ElapsedMilliseconds >= next_time)
                 {
                     mainForm.UpdateSetting();
                     next_time += waitTime;
