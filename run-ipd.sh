@@ -7,4 +7,4 @@ scratch=${HMDVS1W_SCRATCH:-/tmp/hmdvs1w}
 mkdir -p "$scratch"
 [ -d "$scratch/runtime" ] || cp -r "$here/stubs/runtime" "$scratch/runtime"
 export VR_RUNTIME_PATH=${VR_RUNTIME_PATH-$scratch/runtime}
-MONO_IOMAP=all MONO_TRACE_LISTENER=Console.Out mono "$here/002_IPDAdjust/bin/Debug/net48/IPD_Adjust.exe"
+MONO_IOMAP=all MONO_TRACE_LISTENER=Console.Out mono "$here/IPD_Adjust/bin/Debug/net48/IPD_Adjust.exe"

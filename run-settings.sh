@@ -16,4 +16,4 @@ if [ -z "$NO_HEADSET" ]; then
     trap 'kill $! 2>/dev/null' EXIT
     while [ ! -e ports/COM5 ]; do sleep 0.1; done
 fi
-MONO_IOMAP=all LD_PRELOAD="$here/stubs/bin/libptyshim.so" mono "$here/001_HMDVS1WSettingApp/bin/Debug/net48/HMD_VS1W_SettingApp.exe"
+MONO_IOMAP=all LD_PRELOAD="$here/stubs/bin/libptyshim.so" mono "$here/HMD_VS1W_SettingApp/bin/Debug/net48/HMD_VS1W_SettingApp.exe"
