@@ -64,7 +64,7 @@ namespace IPD_Adjust
         {
             // Load fires when the form is first shown, so these resets run before Program calls
             // IPDInfoinit and can't wipe the values it reads.
-            defaultIpd = 000.0f;
+            defaultIpd = 0.0f;
             targetOffsetIpd = 0.0f;
             ipdStepMeters = 0.0f;
             // The silver back color matches the form background behind the stretched images; the
@@ -102,8 +102,8 @@ namespace IPD_Adjust
         {
             EVRInitError eError = EVRInitError.None;
             OpenVR.Init(ref eError, EVRApplicationType.VRApplication_Utility);
-            // Casting 0.0f to int gives 0, so the F1 format shows 0.0 mm until real values arrive.
-            int distanceValue = (int)0.0f;
+            // The F1 format shows 0 as 0.0 mm until real values arrive.
+            int distanceValue = 0;
             label_value.Text = $"{distanceValue:F1} mm";
             label_defaultIpd.Text = $"{distanceValue:F1} mm";
             label_difference.Text = $"{distanceValue:F1} mm";

@@ -41,8 +41,8 @@ namespace IPD_Adjust
                     mainForm.UpdateSetting();
                     next_time += waitTime;
                 }
-                System.Threading.Thread.Sleep(1);
-                System.Windows.Forms.Application.DoEvents();
+                Thread.Sleep(1);
+                Application.DoEvents();
             }
         }
     }
