@@ -106,7 +106,7 @@ namespace HMD_VS1W_SettingApp
         private void MainForm_Load(object sender, EventArgs e)
         {
             Get_json_status();
-            System.Threading.Tasks.Task.Delay(5000).Wait();
+            Task.Delay(5000).Wait();
 
             Get_HMD_status();
             Set_HMD_restore_status();
@@ -482,13 +482,8 @@ namespace HMD_VS1W_SettingApp
             // プリセット保存
             for (int i = 1; i < Globals.Presets; i++)
             {
-                int PreseCh = i;
-                int Preseleft = Globals.Preset_left[i];
-                int Preseright = Globals.Preset_right[i];
-                string PreseName = Preset_Name[i];
-
-                serialManager.SetPresetAsync(PreseCh,
-                    new Preset(Preseleft, Preseright, PreseName)).Wait();
+                serialManager.SetPresetAsync(i,
+                    new Preset(Globals.Preset_left[i], Globals.Preset_right[i], Preset_Name[i])).Wait();
 
             }
 
