@@ -563,20 +563,20 @@ namespace HMD_VS1W_SettingApp
                 try
                 {
                     // 値変更
-                    FrameRate FrameRate0 = (rb_60hz.Checked) ? FrameRate._60Hz : FrameRate._72Hz;
-                    bool DirectMode0 = (rb_dm_on.Checked) ? true : false;
+                    FrameRate selectedFrameRate = (rb_60hz.Checked) ? FrameRate._60Hz : FrameRate._72Hz;
+                    bool selectedDirectMode = rb_dm_on.Checked;
 
                     // The two settings are sent at the same time and both must finish before the
                     // device class is handled.
-                    Task task1 = serialManager.SetFrameRateAsync(FrameRate0);
-                    Task task2 = serialManager.SetDirectModeAsync(DirectMode0);
+                    Task task1 = serialManager.SetFrameRateAsync(selectedFrameRate);
+                    Task task2 = serialManager.SetDirectModeAsync(selectedDirectMode);
                     Task.WaitAll(task1, task2);
 
                     // statusフラグをセット。変更がなければ、空振ります。
-                    string System0String = (rb_HMD.Checked) ? "HMD" : "controller";
+                    string selectedSystem = (rb_HMD.Checked) ? "HMD" : "controller";
 
                     // Systemを切替えなければ、StreamVRの再通知処理の必要はありません。
-                    if (Globals.System != System0String)
+                    if (Globals.System != selectedSystem)
                     {
                         // Lighthouseコンソールが見つからないとエラー終了
                         if (!File.Exists(lighthouseConsole))
@@ -698,12 +698,12 @@ namespace HMD_VS1W_SettingApp
                 return false;
             }
 
-            string systemid = (rb_HMD.Checked) ? "HMD" : "controller";
-            FrameRate FrameRateID = (rb_60hz.Checked) ? FrameRate._60Hz : FrameRate._72Hz;
-            bool DirectModeID = (rb_dm_on.Checked) ? true : false;
-            if (systemid != Restores.r_System ||
-                FrameRateID != Restores.r_FrameRate ||
-                DirectModeID != Restores.r_DirectMode)
+            string selectedSystem = (rb_HMD.Checked) ? "HMD" : "controller";
+            FrameRate selectedFrameRate = (rb_60hz.Checked) ? FrameRate._60Hz : FrameRate._72Hz;
+            bool selectedDirectMode = rb_dm_on.Checked;
+            if (selectedSystem != Restores.r_System ||
+                selectedFrameRate != Restores.r_FrameRate ||
+                selectedDirectMode != Restores.r_DirectMode)
             {
                 return false;
             }
