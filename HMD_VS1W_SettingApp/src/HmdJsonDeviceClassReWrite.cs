@@ -513,7 +513,7 @@ namespace HMD_VS1W_SettingApp
         public enum ErrorCode : int
         {
             // fatal 1XXX
-            StreamVrWasNotFound = 1001,                 //SteamVRが発見できない
+            SteamVrWasNotFound = 1001,                 //SteamVRが発見できない
             OtherSteamVrTrackingSystemWasFound = 1002,  //他社対応しているSteamVRトラッキングデバイスであると推測された
             TargetHmdWasNotFound = 1003,                //設定対象ではないHMDである、もしくはHMDがない
 
@@ -533,7 +533,7 @@ namespace HMD_VS1W_SettingApp
         {
             Dictionary<ErrorCode, string> mesConv = new Dictionary<ErrorCode, string>
             {
-                { ErrorCode.StreamVrWasNotFound, Properties.Resources.UNABLE_STEAMVR },
+                { ErrorCode.SteamVrWasNotFound, Properties.Resources.UNABLE_STEAMVR },
                 { ErrorCode.OtherSteamVrTrackingSystemWasFound, Properties.Resources.OTHER_DEVICE_USB_MSG },
                 { ErrorCode.TargetHmdWasNotFound, Properties.Resources.UNABLE_USB_CONNECT_MSG },
                 { ErrorCode.CouldNotReadData, Properties.Resources.UNABLE_READ_DATA },

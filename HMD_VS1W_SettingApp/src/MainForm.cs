@@ -125,14 +125,14 @@ namespace HMD_VS1W_SettingApp
             // OpenVR returns null here when no runtime is installed.
             if (vrRuntimePath == null)
             {
-                ErrorExit(ErrorCode.StreamVrWasNotFound);
+                ErrorExit(ErrorCode.SteamVrWasNotFound);
             }
 
             // Lighthouseコンソールが見つからないとエラー終了
             lighthouseConsole = vrRuntimePath + "\\tools\\lighthouse\\bin\\win64\\lighthouse_console.exe";
             if (!File.Exists(lighthouseConsole))
             {
-                ErrorExit(ErrorCode.StreamVrWasNotFound);
+                ErrorExit(ErrorCode.SteamVrWasNotFound);
             }
 
             // jsonファイル読み込み
@@ -575,13 +575,13 @@ namespace HMD_VS1W_SettingApp
                     // statusフラグをセット。変更がなければ、空振ります。
                     string selectedSystem = (rb_HMD.Checked) ? "HMD" : "controller";
 
-                    // Systemを切替えなければ、StreamVRの再通知処理の必要はありません。
+                    // Systemを切替えなければ、SteamVRの再通知処理の必要はありません。
                     if (Globals.System != selectedSystem)
                     {
                         // Lighthouseコンソールが見つからないとエラー終了
                         if (!File.Exists(lighthouseConsole))
                         {
-                            ErrorExit(ErrorCode.StreamVrWasNotFound);
+                            ErrorExit(ErrorCode.SteamVrWasNotFound);
                         }
 
                         // systemを変更する
