@@ -13,7 +13,7 @@ namespace HMD_VS1W_SettingApp
 {
 	public partial class BrightPreset : Form
 	{
-		private MainForm _preset;
+		private MainForm _mainForm;
 
 		public string[] Preset_Name { get; set; }
 
@@ -23,9 +23,9 @@ namespace HMD_VS1W_SettingApp
 
 		public int Presets { get; set; }
 
-		public BrightPreset(MainForm preset)
+		public BrightPreset(MainForm mainForm)
 		{
-			_preset = preset;
+			_mainForm = mainForm;
 
 			MaximizeBox = !MaximizeBox;
 			FormBorderStyle = FormBorderStyle.FixedSingle;
@@ -98,7 +98,7 @@ namespace HMD_VS1W_SettingApp
 						return;
 					}
 
-					_preset.Preset_Name[i] = str_priset_name[i];
+					_mainForm.Preset_Name[i] = str_priset_name[i];
 				}
 				catch (Exception ex)
                 {
@@ -109,7 +109,7 @@ namespace HMD_VS1W_SettingApp
 			this.Close();
 
 			// Close does not end this method, so the main form's handler still runs afterwards.
-			_preset.Preset_Name_SetButton_Click();
+			_mainForm.Preset_Name_SetButton_Click();
         }
     }
 }

@@ -10,7 +10,7 @@ namespace HMD_VS1W_SettingApp
 {
 	public partial class Information : Form
 	{
-		private MainForm _info;
+		private MainForm _mainForm;
 
 		public string ProductName { get; set; }
 
@@ -26,9 +26,9 @@ namespace HMD_VS1W_SettingApp
 
 		public string OcmVersionRight { get; set; }
 
-		public Information(MainForm info)
+		public Information(MainForm mainForm)
 		{
-			_info = info;
+			_mainForm = mainForm;
 
 			// Flips the default true to false; InitializeComponent sets neither this nor the
 			// border style, so both settings stay.
