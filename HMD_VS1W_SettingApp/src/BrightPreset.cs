@@ -39,11 +39,8 @@ namespace HMD_VS1W_SettingApp
 
 		private void Set_MainForm_Preset()
         {
-			string[] str_priset_valL = new string[5];
-			string[] str_priset_valR = new string[5];
-
-			str_priset_valL = Preset_Val_L.Select(x => x.ToString()).ToArray();
-			str_priset_valR = Preset_Val_R.Select(x => x.ToString()).ToArray();
+			string[] str_priset_valL = Preset_Val_L.Select(x => x.ToString()).ToArray();
+			string[] str_priset_valR = Preset_Val_R.Select(x => x.ToString()).ToArray();
 
 			text_preset_1.Text = Preset_Name[1];
 			L_val_preset_1.Text = str_priset_valL[1];
