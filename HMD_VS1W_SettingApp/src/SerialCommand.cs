@@ -156,12 +156,12 @@ namespace HMD_VS1W_SettingApp
 
         public int ReadBrightness(Side side)
         {
-            return ReadInt("br " + sideToString[side], 0, 100);
+            return ReadInt("br " + sideToString[side], Preset.BrightnessMin, Preset.BrightnessMax);
         }
 
         public void WriteBrightness(Side side, int brightness)
         {
-            WriteInt("br " + sideToString[side], brightness, 0, 100);
+            WriteInt("br " + sideToString[side], brightness, Preset.BrightnessMin, Preset.BrightnessMax);
         }
 
         public string ReadProductName()
