@@ -192,13 +192,13 @@ namespace HMD_VS1W_SettingApp
         public TimeSpan ReadLightingTime()
         {
             string command = "tm";
-            string strint = ReadString(command);
-            if (strint == ((int)LightingTimeMax.TotalHours + 1) + "h+") return TimeSpan.MaxValue;
+            string stringValue = ReadString(command);
+            if (stringValue == ((int)LightingTimeMax.TotalHours + 1) + "h+") return TimeSpan.MaxValue;
 
-            var match = Regex.Match(strint, @"(\d{2,})h(\d{2})m");
+            var match = Regex.Match(stringValue, @"(\d{2,})h(\d{2})m");
             if (!match.Success)
             {
-                throw new InvalidDataException("Unknown result: '" + command + "' command -> '" + strint + "'");
+                throw new InvalidDataException("Unknown result: '" + command + "' command -> '" + stringValue + "'");
             }
 
             return new TimeSpan(int.Parse(match.Groups[1].Value), int.Parse(match.Groups[2].Value), 0);
