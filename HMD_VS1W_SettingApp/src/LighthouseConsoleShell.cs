@@ -43,8 +43,8 @@ namespace HMD_VS1W_SettingApp
 
         private static readonly string checkConnectSuccess = "Lighthouse VrController HID opened";
         private static readonly char[] inputReadyVerificationStr = "lh> ".ToCharArray();
-        private const char checkCR = (char)13;
-        private const char checkLF = (char)10;
+        private const char checkCR = '\r';
+        private const char checkLF = '\n';
 
         private static readonly int rebootFirstWaitTime = 5000;
         private static readonly int rebootWaitTime = 1000;
