@@ -593,8 +593,6 @@ namespace HMD_VS1W_SettingApp
 
             if (await WriteJsonFile(writeName, outReadJsonStream).ConfigureAwait(false))
             {
-                string ret = string.Empty;
-
                 outReadJson = await LighthouseConsoleShell.WriteJson(lighthouseConsole, writeName).ConfigureAwait(false);
                 if (LighthouseConsoleShell.ShellResult.ConnectSuccess != outReadJson.shellResult)
                 {
